@@ -1,0 +1,12 @@
+using System.IO;
+
+namespace BRASATEC.Application
+{
+    public interface IBinaryFileSerialization
+    {
+        int SerializedSize { get; }
+
+        void Serialize(BinaryWriter writer);
+        void Deserialize(BinaryWriter writer);
+    }
+}

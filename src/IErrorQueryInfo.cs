@@ -1,0 +1,8 @@
+namespace BRASATEC.Application
+{
+    public interface IErrorQueryInfo
+    {
+        ErrorQueryType Type { get; }
+        string Text { get; }
+    }
+}

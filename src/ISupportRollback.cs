@@ -1,0 +1,7 @@
+namespace BRASATEC.Application
+{
+    public interface ISupportRollback
+    {
+        IRollbackManager RollbackManager { set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRASATEC.Application.Licensing
+{
+    public abstract class ILicenseManager
+    {
+        public abstract void DisplayManager();
+
+    }
+}
