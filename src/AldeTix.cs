@@ -235,7 +235,7 @@ namespace BRASATEC.Application
                if (bDisplayUpToDateMessage)
                   MessageBox.Show("The update check could not retrieve any update information.  You may not be connected to the Internet.", "Update Check", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
-            else if (((oAppSettings.UpdateCheckOption == WebUpdateCheckOptions.Check) && (WebUpdateCheck.CompareVersions(oInfo.Latest.Version, strCurrentVersion) > 0))
+            else if (((oAppSettings.UpdateCheckOption == WebUpdateCheckOptions.Latest) && (WebUpdateCheck.CompareVersions(oInfo.Latest.Version, strCurrentVersion) > 0))
                || ((oAppSettings.UpdateCheckOption == WebUpdateCheckOptions.Update) && (WebUpdateCheck.CompareVersions(oInfo.Update.Version, strCurrentVersion) > 0)))
             {
                VersionUpdateForm frm = new VersionUpdateForm();
@@ -315,7 +315,7 @@ namespace BRASATEC.Application
             oLicense = new LicenseType();
 
             // Check if there is a valid license
-            if (oLicense.LicenseType == Licensing.LicenseTypes.Invalid)
+            if (oLicense.LicenseType == Licensing.LicenseTypes.NotLicensed)
             {
                // If there is no valid license, display the license manager now
                if (MessageBox.Show("A valid license was not found.  Would you like to enter one now?\n\n(If no license is entered, "
@@ -325,7 +325,7 @@ namespace BRASATEC.Application
                   do
                   {
                      ShowLicenseManager();
-                  } while ((oLicense.LicenseType == Licensing.LicenseTypes.Invalid)
+                  } while ((oLicense.LicenseType == Licensing.LicenseTypes.NotLicensed)
                      && (MessageBox.Show("A valid license could still not be found.  Click Retry to try again or Cancel to operate in demo mode."
                      , oAppInfo.ShortName + " license not found", MessageBoxButtons.RetryCancel, MessageBoxIcon.Asterisk) == DialogResult.Retry));
                }

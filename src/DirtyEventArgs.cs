@@ -1,0 +1,11 @@
+using System;
+
+namespace BRASATEC.Application
+{
+	/// <summary>
+	/// Event arguments for the DirtyChanged event.
+	/// </summary>
+	public class DirtyEventArgs : EventArgs
+	{
+	}
+}
