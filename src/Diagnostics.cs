@@ -25,13 +25,14 @@ namespace BRASATEC.Application
         [Conditional("DEBUG")]
         public static void Assert(string strSource, string strMessage)
         {
-
+            Debug.Fail(strSource + ": " + strMessage);
         }
 
         [Conditional("DEBUG")]
         public static void Assert(bool bError, string strSource, string strMessage)
         {
-
+            if (bError)
+                Assert(strSource, strMessage);
         }
     }
 }

@@ -82,7 +82,9 @@ namespace BRASATEC.Application
 				try
 				{
 					// Each line holds the UTC time in the invariant "u" format, then product, id
-					// and message. AppendAllText creates a missing file but not its folder.
+					// and message. AppendAllText creates a missing file but not its folder, so the
+					// folder is made first.
+					Directory.CreateDirectory(Path.GetDirectoryName(TrackingFilePath));
 					File.AppendAllText(TrackingFilePath,
 						String.Format("{0},{1},{2},{3}\n",
 							DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture),
@@ -112,9 +114,17 @@ namespace BRASATEC.Application
 			}
 		}
 
+		/// <summary> Reports the collected lines through the trace, then deletes the file </summary>
 		private static void ReportAndRemove()
 		{
-
+			if (File.Exists(TrackingFilePath))
+			{
+				foreach (string strLine in File.ReadAllLines(TrackingFilePath))
+				{
+					Trace.WriteLine("Usage: {0}", strLine);
+				}
+				File.Delete(TrackingFilePath);
+			}
 		}
 	}
 }
