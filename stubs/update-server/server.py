@@ -4,7 +4,7 @@
 GET /update?app=<id>&version=<v> answers, in the XML that WebUpdateCheck reads, the app's
 newest release (Latest) and its newest release with the same first number as v (Update), from
 releases.json beside this file. GET /history?app=<id>&version=<v> answers a plain page listing
-the app's releases. Usage: server.py [port] (8765 by default).
+the app's releases. Usage: server.py [port] [releases file] (8765 and releases.json by default).
 """
 import json
 import os
@@ -12,7 +12,8 @@ import sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
 from urllib.parse import parse_qs, urlparse
 
-RELEASES = json.load(open(os.path.join(os.path.dirname(os.path.abspath(__file__)), "releases.json")))
+RELEASES_FILE = sys.argv[2] if len(sys.argv) > 2 else os.path.join(os.path.dirname(os.path.abspath(__file__)), "releases.json")
+RELEASES = json.load(open(RELEASES_FILE))
 
 
 def version_key(version):
