@@ -12,9 +12,9 @@ namespace BRASATEC.Forms
     public class SplashForm : Form
     {
         /// <summary>
-        /// The application whose splash is shown.
+        /// The texts drawn on the splash screen.
         /// </summary>
-        private IApplicationInfo oAppInfo;
+        private SplashInfoItem[] aSplashInfo;
 
         /// <summary>
         /// Closes the form once it has been shown long enough.
@@ -27,14 +27,14 @@ namespace BRASATEC.Forms
         /// <param name="oInfo">The application's information.</param>
         public SplashForm(IApplicationInfo oInfo)
         {
-            oAppInfo = oInfo;
+            aSplashInfo = oInfo.SplashInfo;
             this.FormBorderStyle = FormBorderStyle.None;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ShowInTaskbar = false;
             this.BackgroundImage = oInfo.SplashBackground;
-            if (oInfo.SplashBackground != null)
+            if (this.BackgroundImage != null)
             {
-                this.ClientSize = oInfo.SplashBackground.Size;
+                this.ClientSize = this.BackgroundImage.Size;
             }
 
             timerClose.Interval = 2000;
@@ -48,11 +48,11 @@ namespace BRASATEC.Forms
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (oAppInfo.SplashInfo == null)
+            if (aSplashInfo == null)
             {
                 return;
             }
-            foreach (SplashInfoItem item in oAppInfo.SplashInfo)
+            foreach (SplashInfoItem item in aSplashInfo)
             {
                 using (Brush brush = new SolidBrush(item.ForeColor))
                 {
