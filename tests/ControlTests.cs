@@ -99,6 +99,8 @@ namespace BRASATEC.Application.Tests
                 int iLinks = 0;
                 strip.LinkClicked += (s, e) => iLinks++;
                 strip.DefaultIsLink = true;
+                strip.Items[0].PerformClick();
+                Assert.Equal(1, iLinks);
                 strip.SetDefaultMessage("Idle");
                 strip.RestoreDefaultMessage();
                 Assert.Equal("Idle", strip.GetMessage());
@@ -106,7 +108,7 @@ namespace BRASATEC.Application.Tests
                 strip.SetMessage("Busy {0}", 1);
                 strip.Items[0].PerformClick();
                 Assert.Equal("Busy 1", strip.GetMessage());
-                Assert.Equal(1, iLinks);
+                Assert.Equal(2, iLinks);
 
                 strip.EnableCancel(true);
                 strip.Begin();

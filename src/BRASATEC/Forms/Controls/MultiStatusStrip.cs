@@ -60,17 +60,19 @@ namespace BRASATEC.Forms.Controls
             get { return bDefaultIsLink; }
             set
             {
-                // Every true assignment subscribes again, so repeated true settings raise
-                // LinkClicked more than once per click.
+                // Unsubscribing before subscribing keeps one handler however often true is
+                // assigned; the label's link state follows the new flag at once.
                 bDefaultIsLink = value;
                 if (bDefaultIsLink)
                 {
+                    lblStatus.Click -= new System.EventHandler(this.lblStatus_Click);
                     lblStatus.Click += new System.EventHandler(this.lblStatus_Click);
                 }
                 else
                 {
                     lblStatus.Click -= new System.EventHandler(this.lblStatus_Click);
                 }
+                lblStatus.IsLink = (lblStatus.Text == DefaultMessage) && bDefaultIsLink;
             }
         }
 
@@ -438,10 +440,11 @@ namespace BRASATEC.Forms.Controls
         /// </summary>
         public void Begin()
         {
-            // Showing the bar also shows Cancel if enabled; the flag is reset so an earlier cancel
-            // does not carry over.
+            // Showing the bar also shows Cancel if enabled; the flag and the bar are reset so an
+            // earlier cancel or position does not carry over.
             this.ShowProgress = true;
             bCanceled = false;
+            barProgress.Value = barProgress.Minimum;
         }
 
         /// <summary>

@@ -91,17 +91,19 @@ namespace BRASATEC.Forms.Controls
             get { return bDefaultIsLink; }
             set
             {
-                // Each true assignment adds another Click handler, so setting true twice raises
-                // LinkClicked twice per click; a false assignment removes one copy.
+                // The Click handler is removed before it is added, so it is attached at most once
+                // however often true is assigned; the label's link state follows the new flag at once.
                 bDefaultIsLink = value;
                 if (bDefaultIsLink)
                 {
+                    lblLabel.Click -= new System.EventHandler(this.lblLabel_Click);
                     lblLabel.Click += new System.EventHandler(this.lblLabel_Click);
                 }
                 else
                 {
                     lblLabel.Click -= new System.EventHandler(this.lblLabel_Click);
                 }
+                lblLabel.IsLink = (lblLabel.Text == DefaultMessage) && bDefaultIsLink;
             }
         }
 
@@ -271,9 +273,10 @@ namespace BRASATEC.Forms.Controls
         public void Begin()
         {
             this.ShowProgress = true;
-            // The cancel flag is cleared on every Begin, so a cancel from a previous run does not
-            // stop the new one.
+            // The cancel flag and the bar are cleared on every Begin, so a cancel or a position
+            // from a previous run does not carry over to the new one.
             bCanceled = false;
+            barProgress.Value = barProgress.Minimum;
         }
 
         /// <summary>
@@ -282,7 +285,7 @@ namespace BRASATEC.Forms.Controls
         public void End()
         {
             // End leaves the cancel flag and the bar value as they were; the next Begin resets
-            // only the flag.
+            // both.
             this.ShowProgress = false;
         }
 
