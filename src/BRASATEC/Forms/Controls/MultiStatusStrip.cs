@@ -323,6 +323,12 @@ namespace BRASATEC.Forms.Controls
                         {
                             lblNoErrors.Visible = false;
 
+                            // The button's earlier image is released before a new one replaces it.
+                            if (dropErrors.Image != null)
+                            {
+                                dropErrors.Image.Dispose();
+                            }
+
                             // Determine the highest level error and update the drop button based on the status.
                             if (colErrors.Where(e => e.Type == ErrorQueryType.Error).Count() > 0)
                             {
@@ -337,6 +343,11 @@ namespace BRASATEC.Forms.Controls
                             else if (colErrors.Where(e => e.Type == ErrorQueryType.Info).Count() > 0)
                             {
                                 dropErrors.Image = Resources.Info.ToBitmap();
+                                dropErrors.Text = "Click to show messages.";
+                            }
+                            else
+                            {
+                                dropErrors.Image = Resources.OK.ToBitmap();
                                 dropErrors.Text = "Click to show messages.";
                             }
 
@@ -367,9 +378,18 @@ namespace BRASATEC.Forms.Controls
                                 colItems.Add(item);
                             }
 
-                            // Update the drop down menu.
+                            // Update the drop down menu, then release the replaced items and their images.
+                            ToolStripItem[] aoOldItems = dropErrors.DropDownItems.Cast<ToolStripItem>().ToArray();
                             dropErrors.DropDownItems.Clear();
                             dropErrors.DropDownItems.AddRange(colItems.ToArray());
+                            foreach (ToolStripItem oOldItem in aoOldItems)
+                            {
+                                if (oOldItem.Image != null)
+                                {
+                                    oOldItem.Image.Dispose();
+                                }
+                                oOldItem.Dispose();
+                            }
 
                             dropErrors.Visible = true;
                         }
