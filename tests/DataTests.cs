@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using BRASATEC.Application.Globalization;
@@ -33,6 +35,17 @@ namespace BRASATEC.Application.Tests
             Assert.Equal(3, read.ColumnCount);
             Assert.Equal(new[] { 0, 0, 7 }, read.GetRow(0));
             Assert.Equal(new[] { 0, -4 }, read.GetColumn(0));
+
+            CultureInfo oCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2.5, SparseMatrix<double>.ReadFromFile(WriteTempFile("1 1 1\n1 1 2.5\n"))[0, 0]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = oCulture;
+            }
         }
 
         [Fact]

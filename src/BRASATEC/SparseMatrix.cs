@@ -2,6 +2,7 @@ namespace BRASATEC
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     public class SparseMatrix<T> where T : struct, IComparable
@@ -64,7 +65,7 @@ namespace BRASATEC
                     {
                         Console.WriteLine("Reading matrix line {0}", count);
                     }
-                    if (!line.StartsWith("%"))
+                    if (!line.StartsWith("%") && line.Trim().Length > 0)
                     {
                         var split = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                         if (split.Length != 3) throw new System.IO.FileLoadException();
@@ -74,7 +75,7 @@ namespace BRASATEC
                         }
                         else
                         {
-                            result.values.Add(ToKey(Int32FastParse(split[0]) - 1, Int32FastParse(split[1]) - 1), (T)Convert.ChangeType(split[2], typeof(T)));
+                            result.values.Add(ToKey(Int32FastParse(split[0]) - 1, Int32FastParse(split[1]) - 1), (T)Convert.ChangeType(split[2], typeof(T), CultureInfo.InvariantCulture));
                         }
                     }
                     line = sw.ReadLine();
