@@ -91,8 +91,10 @@ namespace BRASATEC.Application
 		/// </summary>
 		public ThreadPool()
 		{
-			// Start up management thread
+			// Start up management thread; like the workers it is a background thread, so a pool
+			// that is never shut down does not keep the process alive.
 			threadManagement = new Thread(ManagementWorker);
+			threadManagement.IsBackground = true;
 			threadManagement.Start();
 		}
 		~ThreadPool()
@@ -120,30 +122,32 @@ namespace BRASATEC.Application
 				queWorkQueue.Enqueue(item);
 			}
 
-			// Wake a thread if found
-			bool bFound = false;
-			// Waking one idle worker is enough, because a woken worker keeps dequeuing until the
-			// queue is empty.
-			foreach (var thread in lstThreads)
+			// The worker list is locked while it is walked and grown, so the management thread
+			// can neither change it during the walk nor retire the worker woken here.
+			lock (lstThreads)
 			{
-				if (!thread.Busy)
+				// Wake a thread if found
+				bool bFound = false;
+				// Waking one idle worker is enough, because a woken worker keeps dequeuing until the
+				// queue is empty.
+				foreach (var thread in lstThreads)
 				{
-					// WakeUp also marks the worker busy, so the next QueueWork call looks past it
-					// and the management thread leaves it alone.
-					thread.WakeUp();
-					bFound = true;
-					break;
+					if (!thread.Busy)
+					{
+						// WakeUp also marks the worker busy, so the next QueueWork call looks past it
+						// and the management thread leaves it alone.
+						thread.WakeUp();
+						bFound = true;
+						break;
+					}
 				}
-			}
 
-			// Create one if capacity allows
-			if (!bFound && lstThreads.Count < iMaxThreads)
-			{
-				// The new worker's thread starts in its constructor and finds the item on its
-				// first pass through the queue.
-				var newthread = new WorkThread(this);
-				lock (lstThreads)
+				// Create one if capacity allows
+				if (!bFound && lstThreads.Count < iMaxThreads)
 				{
+					// The new worker's thread starts in its constructor and finds the item on its
+					// first pass through the queue.
+					var newthread = new WorkThread(this);
 					lstThreads.Add(newthread);
 				}
 			}
@@ -193,25 +197,31 @@ namespace BRASATEC.Application
 					// At most one worker is retired per pass, because removing from lstThreads
 					// while enumerating it would make the enumerator throw; the loop therefore
 					// breaks right after the removal. The empty catch lets the loop continue after
-					// any such error.
-					foreach (var thread in lstThreads)
+					// any such error. The worker is chosen and removed under the list's lock, and
+					// only while no work is queued, so QueueWork never wakes a retiring worker nor
+					// leaves an item behind for it; it is joined after the lock is released.
+					WorkThread retired = null;
+					lock (lstThreads)
 					{
-						if (!thread.Busy)
+						foreach (var thread in lstThreads)
 						{
-							var idletime = DateTime.Now.Subtract(thread.LastOperation);
-							// Compares the Seconds part of the idle span with the five-second
-							// threshold. For example, a worker idle for 7 seconds gives 7 > 5 and
-							// is shut down.
-							if (idletime.Seconds > iIdleTimeThreshold)
+							if (!thread.Busy && queWorkQueue.Count == 0)
 							{
-								thread.ShutDown();
-								lock (lstThreads)
+								var idletime = DateTime.Now.Subtract(thread.LastOperation);
+								// Compares the whole idle span with the five-second threshold. For
+								// example, a worker idle for 7 seconds gives 7 > 5 and is shut down.
+								if (idletime.TotalSeconds > iIdleTimeThreshold)
 								{
 									lstThreads.Remove(thread);
+									retired = thread;
 									break;
 								}
 							}
 						}
+					}
+					if (retired != null)
+					{
+						retired.ShutDown();
 					}
 				}
 				catch
@@ -285,6 +295,7 @@ namespace BRASATEC.Application
 				this.pool = pool;
 
 				thread = new Thread(Worker);
+				thread.IsBackground = true;
 				thread.Start();
 
 				Trace.WriteLine("Thread created");
@@ -342,17 +353,18 @@ namespace BRASATEC.Application
 					{
 						while (pool.QueueLength > 0)
 						{
-							// Polls once a second until the head item's estimate fits. Only the
-							// head is checked, so a large item holds back smaller ones queued
-							// behind it.
-							while (pool.PeekMemoryEstimate > MemoryInfo.AvailableVirtualMemory)
+							// Polls once a second until the head item's estimate fits or the
+							// worker is shut down. Only the head is checked, so a large item holds
+							// back smaller ones queued behind it.
+							while (bKeepRunning && pool.PeekMemoryEstimate > MemoryInfo.AvailableVirtualMemory)
 							{
 								Thread.Sleep(1000);
 							}
 
 							// Another worker may have emptied the queue during the wait, so the
-							// length is checked again before dequeuing.
-							if (pool.QueueLength == 0)
+							// length is checked again before dequeuing; a worker shut down during
+							// the wait leaves the item queued.
+							if (!bKeepRunning || pool.QueueLength == 0)
 							{
 								break;
 							}

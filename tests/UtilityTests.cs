@@ -43,13 +43,20 @@ namespace BRASATEC.Application.Tests
         {
             ThreadPool pool = new ThreadPool();
             int iDone = 0;
+            int iForeground = 0;
             for (int i = 0; i < 20; i++)
-                pool.QueueWork(1, () => Interlocked.Increment(ref iDone));
+                pool.QueueWork(1, () =>
+                {
+                    Interlocked.Increment(ref iDone);
+                    if (!Thread.CurrentThread.IsBackground)
+                        Interlocked.Increment(ref iForeground);
+                });
             Assert.InRange(pool.ThreadCount, 1, Environment.ProcessorCount);
             DateTime dtLimit = DateTime.Now.AddSeconds(15);
             while ((iDone < 20 || pool.ThreadCount > 0) && DateTime.Now < dtLimit)
                 Thread.Sleep(100);
             Assert.Equal(20, iDone);
+            Assert.Equal(0, iForeground);
             Assert.Equal(0, pool.ThreadCount);
             pool.ShutDown();
         }
