@@ -243,6 +243,7 @@ namespace BRASATEC.Application
                frm.ShowDialog();
                if (oAppSettings.UpdateCheckOption != frm.UpdateOption)
                   oAppSettings.UpdateCheckOption = frm.UpdateOption;
+               frm.Dispose();
             }
             else if (bDisplayUpToDateMessage)
                MessageBox.Show("Your software is up to date.", "Update Check", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -296,7 +297,7 @@ namespace BRASATEC.Application
             if (astrArguments.Select(s => s.ToLower()).Contains("/trace"))
             {
                // Open the trace file stream
-               oTraceFileStream = new FileStream(Path.Combine(Path.GetTempPath(), FileHelpers.MakeFileNameCompatible(oAppInfo.ShortName) + " Trace.txt"), FileMode.OpenOrCreate);
+               oTraceFileStream = new FileStream(Path.Combine(Path.GetTempPath(), FileHelpers.MakeFileNameCompatible(oAppInfo.ShortName) + " Trace.txt"), FileMode.Create);
                // Assign the file stream to be the .NET trace listener
                System.Diagnostics.Trace.Listeners.Add(new TextWriterTraceListener(oTraceFileStream));
                // Insert a header for the trace file
