@@ -7,6 +7,6 @@ namespace BRASATEC.Application
         int SerializedSize { get; }
 
         void Serialize(BinaryWriter writer);
-        void Deserialize(BinaryWriter writer);
+        void Deserialize(BinaryReader reader);
     }
 }

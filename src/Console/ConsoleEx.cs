@@ -516,6 +516,7 @@ namespace BRASATEC.Application.Console
             {
                 case CursorType.Normal:
                     cciCursor.bVisible = 1;
+                    cciCursor.dwSize = 25;
                     break;
 
                 case CursorType.Blank:

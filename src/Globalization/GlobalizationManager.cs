@@ -87,10 +87,11 @@ namespace BRASATEC.Application.Globalization
 				xmlReader.Load(strFile);
 
 				XmlSerializer serializer = new XmlSerializer(typeof(GlobalizationResources), "GlobalizationResources");
-				XmlTextReader textReader = new XmlTextReader(strFile);
-				textReader.XmlResolver = null;
-				newManager.oResource = serializer.Deserialize(textReader) as GlobalizationResources;
-				textReader.Close();
+				using (XmlTextReader textReader = new XmlTextReader(strFile))
+				{
+					textReader.XmlResolver = null;
+					newManager.oResource = serializer.Deserialize(textReader) as GlobalizationResources;
+				}
 
 				return newManager;
 			}
