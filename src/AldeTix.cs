@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
