@@ -138,13 +138,13 @@ namespace BRASATEC.Application
 					// 5" and so on. Convert.ToInt32 throws OverflowException for a digit run
 					// beyond int range. OnlyHandleSuffixes skips only this branch.
 					var last = Regex.Match(label, @"\d+$");
-					var sufficient = label.Substring(0, last.Index);
+					var prefix = label.Substring(0, last.Index);
 					var number = Convert.ToInt32(last.Value) + 1;
-					var testoption = String.Format("{0}{1}", sufficient, number);
+					var testoption = String.Format("{0}{1}", prefix, number);
 					while (!IsUnique(testoption))
 					{
 						number++;
-						testoption = String.Format("{0}{1}", sufficient, number);
+						testoption = String.Format("{0}{1}", prefix, number);
 					}
 					label = testoption;
 				}
@@ -154,13 +154,13 @@ namespace BRASATEC.Application
 					// "Chart (2)" becomes "Chart (3)" or the next free number. The prefix keeps
 					// everything before the opening parenthesis, including the space.
 					var last = Regex.Match(label, @"\(\d+\)$");
-					var sufficient = label.Substring(0, last.Index);
+					var prefix = label.Substring(0, last.Index);
 					var number = Convert.ToInt32(last.Value.Trim('(', ')')) + 1;
-					var testoption = String.Format("{0}({1})", sufficient, number);
+					var testoption = String.Format("{0}({1})", prefix, number);
 					while (!IsUnique(testoption))
 					{
 						number++;
-						testoption = String.Format("{0}({1})", sufficient, number);
+						testoption = String.Format("{0}({1})", prefix, number);
 					}
 					label = testoption;
 				}
@@ -170,13 +170,13 @@ namespace BRASATEC.Application
 					// Applies the same scheme to square brackets: "Item[1]" becomes "Item[2]" or
 					// the next free number.
 					var last = Regex.Match(label, @"\[\d+\]$");
-					var sufficient = label.Substring(0, last.Index);
+					var prefix = label.Substring(0, last.Index);
 					var number = Convert.ToInt32(last.Value.Trim('[', ']')) + 1;
-					var testoption = String.Format("{0}[{1}]", sufficient, number);
+					var testoption = String.Format("{0}[{1}]", prefix, number);
 					while (!IsUnique(testoption))
 					{
 						number++;
-						testoption = String.Format("{0}[{1}]", sufficient, number);
+						testoption = String.Format("{0}[{1}]", prefix, number);
 					}
 					label = testoption;
 				}
