@@ -55,10 +55,10 @@ namespace BRASATEC
         public static SparseMatrix<T> ReadFromFile(string filename)
         {
             SparseMatrix<T> result = null;
-            using (var sw = new System.IO.StreamReader(filename))
+            using (var reader = new System.IO.StreamReader(filename))
             {
                 int count = 1;
-                var line = sw.ReadLine();
+                var line = reader.ReadLine();
                 while (line != null)
                 {
                     if (count % 1000 == 0)
@@ -78,7 +78,7 @@ namespace BRASATEC
                             result.values.Add(ToKey(Int32FastParse(split[0]) - 1, Int32FastParse(split[1]) - 1), (T)Convert.ChangeType(split[2], typeof(T), CultureInfo.InvariantCulture));
                         }
                     }
-                    line = sw.ReadLine();
+                    line = reader.ReadLine();
                     count++;
                 }
             }

@@ -81,10 +81,10 @@ namespace BRASATEC.Application.Globalization
 			if (File.Exists(strFile))
 			{
 				newManager = new GlobalizationManager();
-				XmlDocument xmlReader = new XmlDocument();
-				xmlReader.XmlResolver = null;
+				XmlDocument xmlDocument = new XmlDocument();
+				xmlDocument.XmlResolver = null;
 
-				xmlReader.Load(strFile);
+				xmlDocument.Load(strFile);
 
 				XmlSerializer serializer = new XmlSerializer(typeof(GlobalizationResources), "GlobalizationResources");
 				using (XmlTextReader textReader = new XmlTextReader(strFile))
