@@ -18,7 +18,7 @@ namespace BRASATEC.Application.Globalization
 		/// <summary>
 		/// Core method to all Globalization Services.
 		/// </summary>
-		/// <param name="IManager">The globalization manager supplying the text.</param>
-		void GetGlobalizationInfo(IGlobalizationManager IManager);
+		/// <param name="oManager">The globalization manager supplying the text.</param>
+		void GetGlobalizationInfo(IGlobalizationManager oManager);
 	}
 }
